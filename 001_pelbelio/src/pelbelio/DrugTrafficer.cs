@@ -1,0 +1,6 @@
+namespace ClutterModule
+{
+	public class DrugTrafficer
+	{
+	}
+}
