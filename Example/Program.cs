@@ -18,3 +18,17 @@ PrintWall("before the research");
 map.researchManager.InstantFinish(ResearchProjectDef.Named("WallReinforcmentHealth"));
 for (int i = 0; i < 250; i++) map.MapTick();
 PrintWall("after the research");
+
+// VeinMiner: a vein of silver (one cell joined only by a corner), a separate silver cell and plain granite.
+map = new Map(7, 7);
+var silver = new ThingDef { defName = "MineableSilver", mineable = true, passability = Traversability.Impassable, building = new() { isResourceRock = true } };
+var granite = new ThingDef { defName = "Granite", mineable = true, passability = Traversability.Impassable, building = new() };
+foreach (var (x, z) in new[] { (1, 1), (2, 1), (2, 2), (3, 3), (5, 5) }) GenSpawn.Spawn(ThingMaker.MakeThing(silver), new IntVec3(x, 0, z));
+GenSpawn.Spawn(ThingMaker.MakeThing(granite), new IntVec3(0, 0, 4));
+var veinMiner = DefDatabase<DesignationCategoryDef>.GetNamed("Orders").AllResolvedDesignators.Single();
+foreach (var cell in new[] { new IntVec3(2, 0, 1), new IntVec3(0, 0, 4) })
+{
+    var report = veinMiner.CanDesignateCell(cell);
+    if (report.Accepted) veinMiner.DesignateSingleCell(cell);
+    Console.WriteLine($"{veinMiner.defaultLabel} at {cell}: " + (report.Accepted ? "designated " + string.Join(", ", map.designationManager.allDesignations.Select(d => d.target)) : "refused, " + report.Reason));
+}
