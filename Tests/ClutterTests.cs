@@ -5,7 +5,7 @@ using Xunit;
 
 public class ClutterTests : GameTest
 {
-	static readonly ThingDef Wall = DefDatabase<ThingDef>.GetNamed("ClutterSIlverWall");
+	static ThingDef Wall => DefDatabase<ThingDef>.GetNamed("ClutterSIlverWall");
 	static (float, float) WallStats => (Wall.GetStatValueAbstract(StatDefOf.MaxHitPoints), Wall.GetStatValueAbstract(StatDefOf.WorkToMake));
 
 	[Fact]

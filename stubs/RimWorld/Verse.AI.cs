@@ -22,7 +22,6 @@ public static class ToilEffects { public static Toil WithEffect(this Toil toil, 
 public abstract class JobDriver
 {
 	public Pawn pawn;
-	public Job job;
 	IEnumerator<Toil> toils;
 	int ticksLeft;
 	protected abstract IEnumerable<Toil> MakeNewToils();
@@ -64,7 +63,7 @@ public class Pawn_JobTracker(Pawn pawn)
 		else if (jobQueue.TryDequeue(out curJob))
 		{
 			curDriver = (JobDriver)Activator.CreateInstance(curJob.def.driverClass);
-			(curDriver.pawn, curDriver.job) = (pawn, curJob);
+			curDriver.pawn = pawn;
 			curDriver.Start();
 		}
 	}
