@@ -93,8 +93,9 @@ public static class ReachabilityUtility
 		var seen = new HashSet<IntVec3>(open);
 		while (open.TryDequeue(out var c))
 		{
-			if (GenAdjFast.AdjacentCells8Way(c).Contains(dest.Position)) return c;
-			foreach (var next in GenAdjFast.AdjacentCells8Way(c))
+			var adjacent = GenAdjFast.AdjacentCells8Way(c);
+			if (adjacent.Contains(dest.Position)) return c;
+			foreach (var next in adjacent)
 				if (next.InBounds() && Find.ThingGrid.ThingsAt(next).All(t => t.def.passability != Traversability.Impassable) && seen.Add(next)) open.Enqueue(next);
 		}
 		return null;

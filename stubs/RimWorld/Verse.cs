@@ -58,7 +58,8 @@ public static class LoadedModManager
 	static Type TypeNamed(string name) => AllTypes.First(t => t.FullName == name || t.Name == name);
 	static object Fill(object o, XElement e)
 	{
-		foreach (var child in e.Elements()) o.GetType().GetField(child.Name.LocalName).SetValue(o, Parse(o.GetType().GetField(child.Name.LocalName).FieldType, child));
+		foreach (var child in e.Elements())
+			{ var field = o.GetType().GetField(child.Name.LocalName); field.SetValue(o, Parse(field.FieldType, child)); }
 		return o;
 	}
 	static object Parse(Type type, XElement e)
