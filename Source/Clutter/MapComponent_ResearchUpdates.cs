@@ -34,10 +34,10 @@ public class MapComponent_ResearchUpdates : MapComponent
         {
             clutterSilverWall.SetStatBaseValue(StatDefOf.MaxHitPoints, 500);
             clutterSilverWall.SetStatBaseValue(StatDefOf.WorkToMake, 600);
-            List<Thing> slilverWalls = Find.ListerThings.AllThings.Where(t => t.def.defName == clutterSilverWall.defName).ToList();
-            for (int i = 0; i < slilverWalls.Count; i++)
+            List<Thing> silverWalls = Find.ListerThings.AllThings.Where(t => t.def.defName == clutterSilverWall.defName).ToList();
+            for (int i = 0; i < silverWalls.Count; i++)
             {
-                slilverWalls.ElementAt(i).TakeDamage(new DamageInfo(DamageDefOf.Bullet, 0));
+                silverWalls.ElementAt(i).TakeDamage(new DamageInfo(DamageDefOf.Bullet, 0));
             }
             ReinforcedResearchFlag = true;
         } else if (clutterSilverWall.GetStatValueAbstract(StatDefOf.MaxHitPoints) == 500 && !Find.ResearchManager.IsFinished(ResearchProjectDef.Named("WallReinforcmentHealth")))
