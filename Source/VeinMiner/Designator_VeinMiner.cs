@@ -55,9 +55,7 @@ namespace VeinMiner
             {
                 if (isOre(t.def))
                 {
-                    Designator_Mine d = new Designator_Mine();
-                    var veinCells = getVeinCells(loc, t.def);
-                    d.DesignateMultiCell(veinCells);
+                    new Designator_Mine().DesignateMultiCell(getVeinCells(loc, t.def));
                 }
             }
         }
