@@ -32,18 +32,16 @@ namespace Snappy_Dresser
             List<FloatMenuOption> list = new List<FloatMenuOption>();
             if (!myPawn.CanReserve(this, 1))
             {
-                FloatMenuOption item = new FloatMenuOption("CannotUseReserved".Translate(), null);
                 return new List<FloatMenuOption>
                 {
-                    item
+                    new FloatMenuOption("CannotUseReserved".Translate(), null)
                 };
             }
             if (!myPawn.CanReach(this, PathEndMode.InteractionCell, Danger.Deadly, false))
             {
-                FloatMenuOption item2 = new FloatMenuOption("CannotUseNoPath".Translate(), null);
                 return new List<FloatMenuOption>
                 {
-                    item2
+                    new FloatMenuOption("CannotUseNoPath".Translate(), null)
                 };
             }
             Action action = delegate
@@ -53,8 +51,7 @@ namespace Snappy_Dresser
                 myPawn.jobs.StopAll(false);
                 myPawn.Reserve(this, 1);
             };
-            FloatMenuOption item3 = new FloatMenuOption("改变衣服的颜色.", action, MenuOptionPriority.Default, null, null);
-            list.Add(item3);
+            list.Add(new FloatMenuOption("改变衣服的颜色.", action, MenuOptionPriority.Default, null, null));
             return list;
         }
         public override void SpawnSetup()
@@ -102,7 +99,7 @@ namespace Snappy_Dresser
             this.doCloseButton = true;
             this.doCloseX = true;
             this.forcePause = true;
-            this.apparel = (Apparel)apparels.First<Thing>();
+            this.apparel = (Apparel)apparels.First();
             this.colour = this.apparel.DrawColor;
             this.apparels = apparels;
         }
@@ -123,10 +120,9 @@ namespace Snappy_Dresser
                 Vector2 mousePosition = Event.current.mousePosition;
                 float f = mousePosition.x - value2.x;
                 float f2 = mousePosition.y - value2.y;
-                int x2 = (int)(f * ((float)this.colourPicker.width / (value2.width + 0f)));
-                int y2 = (int)((value2.height - f2) * ((float)this.colourPicker.height / (value2.height + 0f)));
-                Color pixel = this.colourPicker.GetPixel(x2, y2);
-                this.colour = pixel;
+                int x2 = (int)(f * (this.colourPicker.width / value2.width));
+                int y2 = (int)((value2.height - f2) * (this.colourPicker.height / value2.height));
+                this.colour = this.colourPicker.GetPixel(x2, y2);
             }
             Rect value3 = new Rect(205f, y + 21f + 20f, 100f, 200f);
             if (GUI.RepeatButton(value3, this.colourPresets, GUI.skin.label))
@@ -134,10 +130,9 @@ namespace Snappy_Dresser
                 Vector2 mousePosition2 = Event.current.mousePosition;
                 float f3 = mousePosition2.x - value3.x;
                 float f4 = mousePosition2.y - value3.y;
-                int x3 = (int)(f3 * ((float)this.colourPresets.width / (value3.width + 0f)));
-                int y3 = (int)((value3.height - f4) * ((float)this.colourPresets.height / (value3.height + 0f)));
-                Color pixel2 = this.colourPresets.GetPixel(x3, y3);
-                this.colour = pixel2;
+                int x3 = (int)(f3 * (this.colourPresets.width / value3.width));
+                int y3 = (int)((value3.height - f4) * (this.colourPresets.height / value3.height));
+                this.colour = this.colourPresets.GetPixel(x3, y3);
             }
             GUI.BeginGroup(new Rect(0f, y + 30f + 200f, 300f, 30f));
             float num = 40f;
@@ -231,22 +226,22 @@ namespace Snappy_Dresser
             }
             int num = 0;
             Rect outRect = new Rect(0f, 100f, inRect.width, inRect.height - 150f);
-            Rect viewRect = new Rect(0f, 0f, outRect.width - 16f, (float)this.pawn.apparel.WornApparelCount * 50f);
+            Rect viewRect = new Rect(0f, 0f, outRect.width - 16f, this.pawn.apparel.WornApparelCount * row);
             GUI.BeginGroup(outRect);
-            this.scrollPos = GUI.BeginScrollView(new Rect(outRect.AtZero()), this.scrollPos, viewRect);
+            this.scrollPos = GUI.BeginScrollView(outRect.AtZero(), this.scrollPos, viewRect);
             Color color = new Color(0.15f, 0.15f, 0.15f);
             foreach (Apparel current2 in this.pawn.apparel.WornApparel)
             {
                 if (num % 2 == 0)
                 {
                     GUI.color = color;
-                    GUI.DrawTexture(new Rect(0f, (float)num * 50f, outRect.width, 50f), BaseContent.WhiteTex);
+                    GUI.DrawTexture(new Rect(0f, num * row, outRect.width, row), BaseContent.WhiteTex);
                     GUI.color = Color.white;
                 }
-                Widgets.ThingIcon(new Rect(0f, (float)num * 50f, 50f, 50f), current2);
+                Widgets.ThingIcon(new Rect(0f, num * row, row, row), current2);
                 Text.Font = GameFont.Small;
-                Widgets.Label(new Rect(50f, (float)num * 50f, outRect.width - 150f, 50f), current2.Label);
-                if (Widgets.ImageButton(new Rect(outRect.width - 50f, (float)num * 50f + 9f, 32f, 32f), this.editIcon))
+                Widgets.Label(new Rect(row, num * row, outRect.width - 150f, row), current2.Label);
+                if (Widgets.ImageButton(new Rect(outRect.width - 50f, num * row + 9f, 32f, 32f), this.editIcon))
                 {
                     this.ShowColourWindow(current2);
                 }
@@ -260,20 +255,15 @@ namespace Snappy_Dresser
         {
             pawn.drawer.renderer.graphics.ClearCache();
             pawn.drawer.renderer.graphics.apparelGraphics.Clear();
-            using (IEnumerator<Apparel> enumerator = pawn.apparel.WornApparelInDrawOrder.GetEnumerator())
+            foreach (Apparel current in pawn.apparel.WornApparelInDrawOrder)
             {
-                ApparelGraphicRecord item;
-                while (enumerator.MoveNext())
+                if (ApparelGraphicRecordGetter.TryGetGraphicApparel(current, pawn.story.BodyType, out ApparelGraphicRecord item))
                 {
-                    Apparel current = enumerator.Current;
-                    if (ApparelGraphicRecordGetter.TryGetGraphicApparel(current, pawn.story.BodyType, out item))
+                    if (current.def.apparel.LastLayer == ApparelLayer.Overhead)
                     {
-                        if (current.def.apparel.LastLayer == ApparelLayer.Overhead)
-                        {
-                            break;
-                        }
-                        pawn.drawer.renderer.graphics.apparelGraphics.Add(item);
+                        break;
                     }
+                    pawn.drawer.renderer.graphics.apparelGraphics.Add(item);
                 }
             }
         }
@@ -300,10 +290,8 @@ namespace Snappy_Dresser
 
         protected override IEnumerable<Toil> MakeNewToils()
         {
-            Toil toilGoto = null;
-            toilGoto = Toils_Goto.GotoThing(TargetIndex.A, PathEndMode.InteractionCell).FailOn(delegate
+            Toil toilGoto = Toils_Goto.GotoThing(TargetIndex.A, PathEndMode.InteractionCell).FailOn(delegate
             {
-                Job curJob = toilGoto.actor.jobs.curJob;
                 return false;
             });
             yield return toilGoto;
@@ -311,8 +299,7 @@ namespace Snappy_Dresser
         }
         private void ShowDresserUI(Pawn pawn)
         {
-            DresserUI window = new DresserUI(pawn);
-            Find.WindowStack.Add(window);
+            Find.WindowStack.Add(new DresserUI(pawn));
         }
 
         private Toil Toils_GetUniform(Pawn pawn)

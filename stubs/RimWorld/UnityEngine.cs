@@ -13,7 +13,6 @@ public struct Vector2(float x, float y) { public float x = x, y = y; public stat
 public struct Rect(float x, float y, float width, float height)
 {
 	public float x = x, y = y, width = width, height = height;
-	public Rect(Rect source) : this(source.x, source.y, source.width, source.height) { }
 	public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
 }
 public static class Mathf { public static int RoundToInt(float f) => (int)Math.Round(f); }
